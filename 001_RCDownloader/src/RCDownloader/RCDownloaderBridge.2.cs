@@ -1,0 +1,142 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace RCDownloader
+{
+	[ComVisible(false)]
+	public class RCDownloaderEventArgs : EventArgs
+	{
+		private int m_eStatus;
+		private int m_iAdditionalInfo;
+		private object m_SourceObj;
+
+		public RCDownloaderEventArgs(int eStatus, uint iAdditionalInfo, object obj)
+		{
+			m_eStatus = eStatus;
+			// Unchecked cast: values above int.MaxValue come out negative, e.g. 0xFFFFFFFF becomes
+			// -1.
+			m_iAdditionalInfo = (int)iAdditionalInfo;
+			m_SourceObj = obj;
+		}
+
+		public int Status
+		{
+			get { return m_eStatus; }
+		}
+
+		public int AdditionalInfo
+		{
+			get { return m_iAdditionalInfo; }
+		}
+
+		public object SourceObj
+		{
+			get { return m_SourceObj; }
+		}
+	}
+
+	public unsafe partial class RCDownloaderBridge : IDisposable
+	{
+		[ComVisible(false)]
+		public delegate void DownloadEventHandler(RCDownloaderEventArgs eventArgsPtr);
+
+		[ComVisible(false)]
+		private delegate void dManagedNotify(IRCDownloadNotifier.RCStatus p0, uint p1);
+
+		private DownloadEventHandler RemoteDownloadProgressEvent;
+
+		public event DownloadEventHandler RemoteDownloadProgress
+		{
+			// Synchronized locks on this instance, so add and remove on both events share one
+			// lock.
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				RemoteDownloadProgressEvent = (DownloadEventHandler)Delegate.Combine(RemoteDownloadProgressEvent, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				RemoteDownloadProgressEvent = (DownloadEventHandler)Delegate.Remove(RemoteDownloadProgressEvent, value);
+			}
+		}
+
+		protected void raise_RemoteDownloadProgress(RCDownloaderEventArgs value0)
+		{
+			DownloadEventHandler evt;
+			// Copying the field first keeps a concurrent remove from nulling it between the check
+			// and the call.
+			evt = RemoteDownloadProgressEvent;
+			if (evt != null)
+				evt(value0);
+		}
+
+		private DownloadEventHandler RemoteDownloadFinsihedEvent;
+
+		public event DownloadEventHandler RemoteDownloadFinsihed
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				RemoteDownloadFinsihedEvent = (DownloadEventHandler)Delegate.Combine(RemoteDownloadFinsihedEvent, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				RemoteDownloadFinsihedEvent = (DownloadEventHandler)Delegate.Remove(RemoteDownloadFinsihedEvent, value);
+			}
+		}
+
+		protected void raise_RemoteDownloadFinsihed(RCDownloaderEventArgs value0)
+		{
+			DownloadEventHandler evt;
+			evt = RemoteDownloadFinsihedEvent;
+			if (evt != null)
+				evt(value0);
+		}
+
+		private RCInitParams* m_pRCInitParams;
+		private IRCDownloader.RCInfo* m_pRcInfo;
+		/// <summary>
+		/// Kept as a field so the delegate stays reachable while native code may still call through
+		/// it.
+		/// </summary>
+		private dManagedNotify m_delegateManagedNotify;
+		private RCNotifier* m_pRCNotifier;
+		private GCHandle m_PinnedHandle;
+		private boost.SharedRCDownloader* m_spRCDownloader;
+		private object m_SourceObj;
+
+		private void OnDispose()
+		{
+			ReleaseNativeResources();
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+			// Both paths end in ReleaseNativeResources; disposing only routes through OnDispose.
+			if (disposing)
+			{
+				OnDispose();
+			}
+			else
+			{
+				ReleaseNativeResources();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			// Releasing here makes the finalizer unnecessary; without this call the release would
+			// run again from the finalizer.
+			GC.SuppressFinalize(this);
+		}
+
+		~RCDownloaderBridge()
+		{
+			Dispose(false);
+		}
+	}
+}

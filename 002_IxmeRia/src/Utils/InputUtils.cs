@@ -1,0 +1,23 @@
+using System.Runtime.InteropServices;
+using SMBridge.SBILBridge;
+using SMBridge.SBILBridge.Defs;
+
+namespace IxmeRia.Utils
+{
+    [ComVisible(false)]
+    internal static class InputUtils
+    {
+        internal static SBILProperty CalculateInputPropId(int index)
+        {
+            // Index is a zero-based offset from PROP_INPUT1ID: 0 gives PROP_INPUT1ID, 2 gives the
+            // id two values later. It is not range-checked.
+            SBILProperty propId = (SBILProperty)((int)SBILProperty.PROP_INPUT1ID + index);
+            return propId;
+        }
+
+        internal static int GetInputCount(Device device)
+        {
+            return PropertyUtils.GetPropertyValue<int>(device, SBILProperty.PROP_INPUT_COUNT);
+        }
+    }
+}
