@@ -316,7 +316,7 @@ namespace IxmeRia.Core
                         // enum value, is treated as UseProxy. The type is copied from
                         // ProxySettings.ProxyType at this moment; changing ProxyType later does
                         // not reach the bridge until ConnectionType is set again.
-                        SBIL_ProxyType = ProxySettings.ProxyType;
+                        SBIL_ProxyType = (SBILProxyType)ProxySettings.ProxyType;
                         return;
                     }
 

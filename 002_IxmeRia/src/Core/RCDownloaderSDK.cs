@@ -5,7 +5,6 @@ using log4net;
 
 using IxmeRia.Utils;
 using IxmeRia.Contexts;
-using IxmeRia.API;
 using IxmeRia.COM;
 using IxmeRia.Common;
 

@@ -51,15 +51,13 @@ namespace IxmeRia.Core
             {
                 init = true;
 
-                // This runs before XmlConfigurator.Configure below, so the repository may have no
-                // appenders yet and the configure may then reset the file appender.
+                // path is concatenated directly, so it must end with a directory separator. For
+                // example, "C:\\logs\\" gives "C:\\logs\\ixmeRia.log.config".
+                XmlConfigurator.Configure(new System.IO.FileInfo(path + "ixmeRia.log.config"));
                 if (!String.IsNullOrEmpty(path))
                 {
                     ChangeLogFilePath(path);
                 }
-                // path is concatenated directly, so it must end with a directory separator. For
-                // example, "C:\\logs\\" gives "C:\\logs\\ixmeRia.log.config".
-                XmlConfigurator.Configure(new System.IO.FileInfo(path + "ixmeRia.log.config"));
 
                 log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 

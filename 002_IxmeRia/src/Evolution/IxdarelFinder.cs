@@ -309,7 +309,7 @@ namespace IxmeRia.Evolution
 		public delegate void IxdarelDiscoveredEventHandler(IxdarelFinder sender, IxdarelLANInformation           information);
 		public delegate void DiscoverOnLANCompletedEventHandler(IxdarelFinder sender, DiscoverOnLANCompletedEventArgs args);
 		public delegate void FindOnLANCompletedEventHandler    (IxdarelFinder sender, FindOnLANCompletedEventArgs     args);
-		public delegate void FindOnSRSCompletedEventHandler    (IxdarelFinder sender, FindOnLANCompletedEventArgs     args);
+		public delegate void FindOnSRSCompletedEventHandler    (IxdarelFinder sender, FindOnSRSCompletedEventArgs     args);
 
 		public event IxdarelDiscoveredEventHandler   IxdarelDiscovered   { add { _eventSources[(int)EventID.IxdarelDiscovered  ].AddSubscriber(value); } remove { _eventSources[(int)EventID.IxdarelDiscovered  ].RemoveSubscriber(value); } }
 		public event DiscoverOnLANCompletedEventHandler DiscoverOnLANCompleted { add { _eventSources[(int)EventID.DiscoverOnLANCompleted].AddSubscriber(value); } remove { _eventSources[(int)EventID.DiscoverOnLANCompleted].RemoveSubscriber(value); } }

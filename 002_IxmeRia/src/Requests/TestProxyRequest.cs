@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using SMBridge.SBILBridge;
+using Defs = SMBridge.SBILBridge.Defs;
 
 namespace IxmeRia.Requests
 {

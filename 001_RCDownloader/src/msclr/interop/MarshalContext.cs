@@ -69,6 +69,17 @@ namespace msclr.interop
 			public MarshalAsConverter()
 			{
 			}
+
+			/// <summary>
+			/// Copies the string into unmanaged memory that the holder put on the clean-up list
+			/// frees; a null string gives a null pointer.
+			/// </summary>
+			public static unsafe char* marshal_as(ref string from, LinkedList<object> cleanUpList)
+			{
+				char* result;
+				cleanUpList.AddLast(new HGlobalStringHolder(&result, from));
+				return result;
+			}
 		}
 	}
 

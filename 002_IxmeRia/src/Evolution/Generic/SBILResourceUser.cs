@@ -1,0 +1,42 @@
+namespace IxmeRia.Evolution.Generic
+{
+	/// <summary>
+	/// Runs asynchronous operations on a box library resource that its owner holds. It registers
+	/// with the owner, so disposing the owner disposes it and its operations.
+	/// </summary>
+	class SBILResourceUser : LinkedDisposableInstance, ISupportsAsyncOperations
+	{
+		private readonly NativeLayer.Disposable _sbilResource;
+		private readonly SBILAsyncOperationSet _asyncOperations;
+
+		internal SBILResourceUser(SBILResourceUser owner, SBILAsyncOperationDescriptor[] operationDescriptors)
+			: base(owner)
+		{
+			_sbilResource = owner.SBILResource;
+			_asyncOperations = CreateAsyncOperations(operationDescriptors);
+		}
+
+		protected SBILResourceUser(NativeLayer.Disposable sbilResource, SBILAsyncOperationDescriptor[] operationDescriptors)
+		{
+			_sbilResource = sbilResource;
+			_asyncOperations = CreateAsyncOperations(operationDescriptors);
+		}
+
+		internal NativeLayer.Disposable SBILResource
+		{
+			get { return _sbilResource; }
+		}
+
+		public SBILAsyncOperationSet AsyncOperations
+		{
+			get { return _asyncOperations; }
+		}
+
+		private SBILAsyncOperationSet CreateAsyncOperations(SBILAsyncOperationDescriptor[] operationDescriptors)
+		{
+			SBILAsyncOperationSet asyncOperations = new SBILAsyncOperationSet((NativeLayer.Interface)_sbilResource, operationDescriptors);
+			Dependants.Add(asyncOperations);
+			return asyncOperations;
+		}
+	}
+}
