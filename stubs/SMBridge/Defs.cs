@@ -60,16 +60,13 @@ namespace SMBridge.SBILBridge.Defs
 		kSBILStatusTestProxyConnection,
 	}
 
+	/// <summary>
+	/// NoValue is a direct connection; the proxy types take NetworkProxyType's numbers (1 HTTPS,
+	/// 2 SOCKS, 3 SOCKS4, 4 HTTP).
+	/// </summary>
 	public enum SBILProxyType
 	{
-		/// <summary>
-		/// No proxy: a direct connection.
-		/// </summary>
 		NoValue = 0,
-		HTTPS = 1,
-		SOCKS = 2,
-		SOCKS4 = 3,
-		HTTP = 4,
 	}
 
 	/// <summary>

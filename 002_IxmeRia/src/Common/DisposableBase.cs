@@ -3,8 +3,8 @@ using System;
 namespace IxmeRia.Common
 {
     /// <summary>
-    /// Disposes once: managed resources first, then unmanaged ones. IsDisposed turns true only
-    /// after both, so the overrides can still use the object while they run.
+    /// Disposes once: managed resources first, then unmanaged ones. The object counts as disposed
+    /// only after both, so the overrides can still use it while they run.
     /// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
     public abstract class DisposableBase : IDisposable
@@ -14,11 +14,6 @@ namespace IxmeRia.Common
         public void Dispose()
         {
             Dispose(true);
-        }
-
-        public bool IsDisposed
-        {
-            get { return _isDisposed; }
         }
 
         protected virtual void Dispose(bool disposing)

@@ -20,9 +20,5 @@ namespace IxmeRia.Core
             Projector = 0x700,
             DevOnly = unchecked((int)0xff000000),
         }
-
-        private Ixdarel()
-        {
-        }
     }
 }

@@ -7,7 +7,7 @@ namespace IxmeRia.Evolution.Generic
 	/// </summary>
 	class SBILResourceOwner : SBILResourceUser
 	{
-		internal SBILResourceOwner(NativeLayer.Disposable sbilResource, SBILResourceUser owner, SBILAsyncOperationDescriptor[] operationDescriptors)
+		internal SBILResourceOwner(NativeLayer.Interface sbilResource, SBILResourceUser owner, SBILAsyncOperationDescriptor[] operationDescriptors)
 			: base(sbilResource, operationDescriptors)
 		{
 			if (owner != null)

@@ -6,7 +6,7 @@ namespace IxmeRia.Evolution.Generic
 	/// </summary>
 	class SBILResourceUser : LinkedDisposableInstance, ISupportsAsyncOperations
 	{
-		private readonly NativeLayer.Disposable _sbilResource;
+		private readonly NativeLayer.Interface _sbilResource;
 		private readonly SBILAsyncOperationSet _asyncOperations;
 
 		internal SBILResourceUser(SBILResourceUser owner, SBILAsyncOperationDescriptor[] operationDescriptors)
@@ -16,13 +16,13 @@ namespace IxmeRia.Evolution.Generic
 			_asyncOperations = CreateAsyncOperations(operationDescriptors);
 		}
 
-		protected SBILResourceUser(NativeLayer.Disposable sbilResource, SBILAsyncOperationDescriptor[] operationDescriptors)
+		protected SBILResourceUser(NativeLayer.Interface sbilResource, SBILAsyncOperationDescriptor[] operationDescriptors)
 		{
 			_sbilResource = sbilResource;
 			_asyncOperations = CreateAsyncOperations(operationDescriptors);
 		}
 
-		internal NativeLayer.Disposable SBILResource
+		internal NativeLayer.Interface SBILResource
 		{
 			get { return _sbilResource; }
 		}
@@ -34,7 +34,7 @@ namespace IxmeRia.Evolution.Generic
 
 		private SBILAsyncOperationSet CreateAsyncOperations(SBILAsyncOperationDescriptor[] operationDescriptors)
 		{
-			SBILAsyncOperationSet asyncOperations = new SBILAsyncOperationSet((NativeLayer.Interface)_sbilResource, operationDescriptors);
+			SBILAsyncOperationSet asyncOperations = new SBILAsyncOperationSet(_sbilResource, operationDescriptors);
 			Dependants.Add(asyncOperations);
 			return asyncOperations;
 		}
