@@ -347,17 +347,23 @@ internal unsafe class IRCDownloader
 		m_pNotifier->Notify(status, nAdditionalInfo);
 	}
 
+	/// <summary>
+	/// Above zero when left is newer; an empty right (no version yet) is older than any.
+	/// </summary>
 	private static int CompareVersions(string left, string right)
 	{
+		if (string.IsNullOrEmpty(right))
+			return 1;
+
 		string[] leftParts = left.Split('.');
-		string[] rightParts = string.IsNullOrEmpty(right) ? new string[0] : right.Split('.');
+		string[] rightParts = right.Split('.');
 		for (int i = 0; i < Math.Max(leftParts.Length, rightParts.Length); i++)
 		{
 			int difference = ((i < leftParts.Length) ? int.Parse(leftParts[i]) : 0) - ((i < rightParts.Length) ? int.Parse(rightParts[i]) : 0);
 			if (difference != 0)
 				return difference;
 		}
-		return (rightParts.Length == 0) ? 1 : 0;
+		return 0;
 	}
 }
 
