@@ -5,6 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using IxmeRia.Core;
+using msclr.interop;
 using Xunit;
 using ErrorCode = IxmeRia.Core.RCDownloaderSDK.ErrorCode;
 using RCStatus = IxmeRia.Core.RCDownloaderSDK.RCStatus;
@@ -177,6 +178,21 @@ namespace IxmeRia.Tests
                 release.Set();
                 Assert.Same(this, TestFiles.Wait(finishedSender));
             }
+        }
+
+        /// <summary>
+        /// The bridge marshals its strings through a context; disposing it again frees nothing a
+        /// second time (a double free aborts the process).
+        /// </summary>
+        [Fact]
+        public unsafe void DisposingAMarshalContextAgainFreesNothingTwice()
+        {
+            string text = "TV";
+            marshal_context context = new marshal_context();
+            Assert.Equal("TV", new string(context.MarshalString(ref text)));
+
+            context.Dispose();
+            context.Dispose();
         }
     }
 }

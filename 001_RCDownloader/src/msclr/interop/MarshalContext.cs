@@ -94,10 +94,11 @@ namespace msclr.interop
 
 		private unsafe void ReleasePointer()
 		{
-			// ReleasePointer never clears _ptr, so each release path must run at most once.
+			// _ptr is cleared once released, so a second release frees nothing.
 			if (_ptr != null)
 			{
 				NativeModule.DeleteArray(_ptr);
+				_ptr = null;
 			}
 		}
 
@@ -145,10 +146,11 @@ namespace msclr.interop
 
 		private void FreeString()
 		{
-			// _ip is never reset, so a second FreeString would free the same block again.
+			// _ip is reset once freed, so a second FreeString frees nothing.
 			if (_ip != IntPtr.Zero)
 			{
 				Marshal.FreeHGlobal(_ip);
+				_ip = IntPtr.Zero;
 			}
 		}
 
