@@ -19,6 +19,7 @@ namespace SMBridge.SBILBridge.Defs
 		DoctorSBIRestored,
 		DoctorSBILastPingReceived,
 		DoctorSBINextPingEstimated,
+		DoctorSBIRemoteViewing,
 
 		// The core
 		PortalURL = 200,

@@ -33,7 +33,7 @@ namespace IxmeRia.Tests
                 "[Living room]",
                 "DoctorSBIFinderID=" + LivingRoomId, "DoctorSBIName=Living room", "DoctorSBIPIPAddress=127.0.0.2", "DoctorSBIPIPPort=5001",
                 "DoctorSBIPIPDoctorTypeID=1", "DoctorSBIIPDoctorFlags=9",
-                "DoctorSBIUpdates=12", "DoctorSBIPingPeriod=60", "DoctorSBIRestored=1",
+                "DoctorSBIUpdates=12", "DoctorSBIPingPeriod=60", "DoctorSBIRestored=1", "DoctorSBIRemoteViewing=0",
                 "DoctorSBILastPingReceived=2026-12-14 10:00:00", "DoctorSBINextPingEstimated=2026-12-14 10:01:00",
                 "[Den]",
                 "DoctorSBIFinderID=" + DenId, "DoctorSBIName=Den", "DoctorSBIPIPAddress=127.0.0.3", "DoctorSBIPIPPort=5002",
@@ -126,9 +126,10 @@ namespace IxmeRia.Tests
 
                 IxdarelFinder.FindOnSRSCompletedEventArgs srs = TestFiles.Wait(onSRS);
                 Assert.Equal(CompletionStatus.Succeeded, srs.Status);
-                Assert.Equal(new object[] { "Living room", "127.0.0.2", 12, 60, true, "2026-12-14 10:00:00", "2026-12-14 10:01:00" },
+                Assert.Equal(new object[] { "Living room", "127.0.0.2", 12, 60, false, true, "2026-12-14 10:00:00", "2026-12-14 10:01:00" },
                              new object[] { srs.Information.Name, srs.Information.IPAddress, srs.Information.NumberOfUpdates, srs.Information.PingPeriod,
-                                            srs.Information.IsPeriodicPingBackRequired, srs.Information.LastUpdateDateTime, srs.Information.NextPingDateTime });
+                                            srs.Information.IsRemoteViewingEnabled, srs.Information.IsPeriodicPingBackRequired,
+                                            srs.Information.LastUpdateDateTime, srs.Information.NextPingDateTime });
             }
         }
 
@@ -151,6 +152,15 @@ namespace IxmeRia.Tests
                 IxdarelFinder.FindOnSRSCompletedEventArgs srs = TestFiles.Wait(onSRS);
                 Assert.Equal(CompletionStatus.Failed, srs.Status);
                 Assert.Null(srs.Information);
+
+                // A run that succeeds with no box of the finder ID (null here: the boxes all have one)
+                TaskCompletionSource<IxdarelFinder.FindOnLANCompletedEventArgs> noneOfThatId = new TaskCompletionSource<IxdarelFinder.FindOnLANCompletedEventArgs>();
+                core.IxdarelFinder.FindOnLANCompleted += (sender, args) => noneOfThatId.TrySetResult(args);
+                Assert.True(core.IxdarelFinder.FindOnLAN(null));
+                lan = TestFiles.Wait(noneOfThatId);
+                Assert.Equal(CompletionStatus.Failed, lan.Status);
+                Assert.Equal(Error.ErrorID.IxdarelNotFound, lan.Error.ID);
+                Assert.Null(lan.Information);
             }
         }
 

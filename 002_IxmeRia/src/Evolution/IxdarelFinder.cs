@@ -256,8 +256,17 @@ namespace IxmeRia.Evolution
 					// Arguments[0] is the finderId passed to FindOnLAN.Start.
 					String                 finderID          = (String)findOnLANContext.Arguments[0];
 					PropSet                rawInformation    = IxdarelLANInformation.GetDataFromDiscoverLocalRequest(findOnLANContext.SBILRequest, finderID);
-					_info = new IxdarelLANInformation(rawInformation);
-					rawInformation.Dispose();
+					if (rawInformation != null)
+					{
+						_info = new IxdarelLANInformation(rawInformation);
+						rawInformation.Dispose();
+					}
+					else
+					{
+						// The run found no box with that finder ID.
+						_status = CompletionStatus.Failed;
+						_error  = new Error(Error.ErrorID.IxdarelNotFound);
+					}
 				}
 				else
 				{
@@ -273,14 +282,14 @@ namespace IxmeRia.Evolution
 		public class IxdarelSRSInformation : IxdarelInformation
 		{
 			/// <summary>
-			/// Reads update count, ping period, pingback and timestamp fields from a ResolveSRS
-			/// result. The timestamps are kept as the raw strings.
+			/// Reads update count, ping period, remote viewing, pingback and timestamp fields from a
+			/// ResolveSRS result. The timestamps are kept as the raw strings.
 			/// </summary>
 			internal IxdarelSRSInformation(PropSet findOnSRSInformation) : base(findOnSRSInformation)
 			{
 				_numberOfUpdates             = PropertyUtils.GetPropertyValue <int>   (findOnSRSInformation, SBILProperty.DoctorSBIUpdates);
 				_pingPeriod                  = PropertyUtils.GetPropertyValue <int>   (findOnSRSInformation, SBILProperty.DoctorSBIPingPeriod);
-				_isRemoteViewingEnabled      = PropertyUtils.SBILToBool(PropertyUtils.GetPropertyValue <int> (findOnSRSInformation, SBILProperty.DoctorSBIPingPeriod));
+				_isRemoteViewingEnabled      = PropertyUtils.SBILToBool(PropertyUtils.GetPropertyValue <int> (findOnSRSInformation, SBILProperty.DoctorSBIRemoteViewing));
 				_isPeriodicPingBackRequired  = PropertyUtils.SBILToBool(PropertyUtils.GetPropertyValue<int>(findOnSRSInformation, SBILProperty.DoctorSBIRestored));
 				_lastUpdateDateTime          = PropertyUtils.GetPropertyValue<String>(findOnSRSInformation, SBILProperty.DoctorSBILastPingReceived);
 				_nextPingDateTime            = PropertyUtils.GetPropertyValue<String>(findOnSRSInformation, SBILProperty.DoctorSBINextPingEstimated);

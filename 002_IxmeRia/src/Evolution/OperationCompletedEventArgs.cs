@@ -18,11 +18,13 @@ namespace IxmeRia.Evolution
 			return new OperationCompletedEventArgs(CompletionStatus.Succeeded);
 		}
 		/// <summary>
-		/// The error argument does not affect the result; only the Failed status is recorded.
+		/// The Failed status, with the error that caused it.
 		/// </summary>
 		internal static OperationCompletedEventArgs CreateEventArgsOnError(Error error)
 		{
-			return new OperationCompletedEventArgs(CompletionStatus.Failed);
+			OperationCompletedEventArgs eventArgs = new OperationCompletedEventArgs(CompletionStatus.Failed);
+			eventArgs._error = error;
+			return eventArgs;
 		}
 		/// <summary>
 		/// CompletedWithError and any status not listed map to Failed, so new operation statuses
@@ -47,15 +49,14 @@ namespace IxmeRia.Evolution
 			get { return _status; }
 		}
 		/// <summary>
-		/// Only set by code shown elsewhere, if at all. The constructors here leave it at its
-		/// default.
+		/// Why the operation failed, where that is known; null otherwise.
 		/// </summary>
 		public Error Error
 		{
 			get { return _error; }
 		}
 
-		private CompletionStatus _status;
-		private Error            _error;
+		protected CompletionStatus _status;
+		protected Error            _error;
 	}
 }
