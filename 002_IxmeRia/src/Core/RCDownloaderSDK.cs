@@ -232,15 +232,18 @@ namespace IxmeRia.Core
 		#region IDisposable Members
 
 		/// <summary>
-		/// The core is unsubscribed and the bridge handlers detached before the bridge reference is
-		/// dropped, so no bridge callback runs into a half-disposed object.
+		/// The core is unsubscribed and the bridge handlers detached (where the constructor created
+		/// the bridge) before the bridge reference is dropped.
 		/// </summary>
 		protected override void DisposeManagedResources()
 		{
 			UnsubscribeCore();
 
-			m_RCDownloaderBridge.RemoteDownloadFinsihed		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
-			m_RCDownloaderBridge.RemoteDownloadProgress		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
+			if (m_RCDownloaderBridge != null)
+			{
+				m_RCDownloaderBridge.RemoteDownloadFinsihed		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
+				m_RCDownloaderBridge.RemoteDownloadProgress		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
+			}
 
 			m_RCDownloaderBridge = null;
 
@@ -250,16 +253,15 @@ namespace IxmeRia.Core
 		#endregion
 
 		/// <summary>
-		/// Invokes the field directly with no null check, so it relies on the core subscription
-		/// made in the constructor; the event carries the bridge's source object as sender, not
-		/// this instance.
+		/// Raises to whoever is subscribed, if anyone; the event carries the bridge's source object
+		/// as sender, not this instance.
 		/// </summary>
 		private void OnRemoteDownloadFinsihed(RCDownloader.RCDownloaderEventArgs evtArgs)
 		{
 			RCDownloaderEventArgsSDK eventArgsSDK = new RCDownloaderEventArgsSDK(IxdarelEventId.RemoteDownloadFinsihed,
 				evtArgs.Status, evtArgs.AdditionalInfo, evtArgs.SourceObj);
 
-			_DownloadFinishedEventSDK(eventArgsSDK.SourceObj, eventArgsSDK);
+			_DownloadFinishedEventSDK?.Invoke(eventArgsSDK.SourceObj, eventArgsSDK);
 
 			// The log comes after the handlers run, so it is skipped if a handler throws.
 			DiagnosticUtils.LogDebug(log, "RC download completed: " + (RCStatus)evtArgs.Status);
@@ -270,7 +272,7 @@ namespace IxmeRia.Core
 			RCDownloaderEventArgsSDK eventArgsSDK = new RCDownloaderEventArgsSDK(IxdarelEventId.RemoteDownloadProgress,
 				evtArgs.Status, evtArgs.AdditionalInfo, evtArgs.SourceObj);
 
-			_DownloadProgressEventSDK(eventArgsSDK.SourceObj, eventArgsSDK);
+			_DownloadProgressEventSDK?.Invoke(eventArgsSDK.SourceObj, eventArgsSDK);
 		}		
 		#endregion
 
