@@ -66,8 +66,9 @@ namespace IxmeRia.Core
             catch (Exception ex)
             {
                 // The error is logged and rethrown, so a partly built core never reaches the
-                // caller.
+                // caller; the bridge core and what was linked to it are released first.
                 DiagnosticUtils.LogWarn(log, "Error constructing core: " + ex.Message);
+                Implementation.Dispose();
                 throw;
             }
 
@@ -600,6 +601,7 @@ namespace IxmeRia.Core
         /// </summary>
         public override void Dispose()
         {
+            AppDomain.CurrentDomain.ProcessExit -= new EventHandler(OnProcessExit);
             SaveSBILSettings();
             NativeLayer.Trace.WriteInformation(0, "ObroTra.Dispose()");
 
