@@ -279,8 +279,9 @@ namespace IxmeRia.Core
         #region Event Handlers
 
         /// <summary>
-        /// All exceptions are swallowed, because this runs on the request's completion path where
-        /// nothing can catch them.
+        /// No exception leaves here, because this runs on the request's completion path where
+        /// nothing can catch them. A failed read of the channel info is traced and the tuning
+        /// reported as failed.
         /// </summary>
         private void FineTuneChannelRequest_RequestCompleted(object sender, RequestCompletedEventArgs eventArgs)
         {
@@ -292,7 +293,15 @@ namespace IxmeRia.Core
                 // after one completion.
                 request.RequestCompleted -= this.FineTuneChannelRequest_RequestCompleted;
 
-                ReadChannelInfo();
+                try
+                {
+                    ReadChannelInfo();
+                }
+                catch (Exception e)
+                {
+                    DiagnosticUtils.TraceException(this, e);
+                    eventArgs = new RequestCompletedEventArgs(RequestCompletionStatus.Failed, null);
+                }
 
                 RaiseTuningCompleted(eventArgs);
             }

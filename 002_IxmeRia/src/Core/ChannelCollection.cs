@@ -229,11 +229,14 @@ namespace IxmeRia.Core
         public Channel GetByNumber(int channelNumber)
         {
             // Returns the first match; if the device reports duplicate numbers the later channels
-            // are never returned. The list is read without its lock here.
-            Channel result = this.ChannelList.Find(delegate (Channel item)
-            {
-                return item.Number == channelNumber;
-            });
+            // are never returned. The list is read under its lock.
+            Channel result;
+            object lockObject;
+            lock ((lockObject = ((ICollection)this.ChannelList).SyncRoot))
+                result = this.ChannelList.Find(delegate (Channel item)
+                {
+                    return item.Number == channelNumber;
+                });
 
             return result;
         }
@@ -248,8 +251,6 @@ namespace IxmeRia.Core
         /// </summary>
         internal void RefreshList()
         {
-            // Clear the list
-            ClearList();
             // Get the list from the device.
             int channelIndex = 0;
             // Channels are fetched by consecutive index from zero until the device returns null,
@@ -257,10 +258,12 @@ namespace IxmeRia.Core
             // fetched info.
             SBILBridge.Input.ChannelInfo channelInfo;
             object lockObject;
-            // ClearList and the fill take the lock separately, so a reader between them can see an
-            // empty list.
+            // ClearList and the fill run under one hold of the lock, so no reader sees the list
+            // half rebuilt.
             lock ((lockObject = ((ICollection)this.ChannelList).SyncRoot))
             {
+                // Clear the list
+                ClearList();
                 for (;;) {
                     channelInfo = SBILObject.GetChannelInfo(channelIndex);
                     if (channelInfo == null) {
@@ -505,12 +508,15 @@ namespace IxmeRia.Core
                     return null;
                 }
                 Channel result = null;
-                // Iterates the list without its lock, unlike the other readers. Null is also
+                // Iterates the list under its lock, like the other readers. Null is also
                 // returned when the device reports a number missing from the list.
-                foreach (Channel Channel in this.ChannelList) {
-                    if (Channel.Number == currentChannelNumber) {
-                        result = Channel;
-                        break;
+                object lockObject;
+                lock ((lockObject = ((ICollection)this.ChannelList).SyncRoot)) {
+                    foreach (Channel Channel in this.ChannelList) {
+                        if (Channel.Number == currentChannelNumber) {
+                            result = Channel;
+                            break;
+                        }
                     }
                 }
                 return result;
@@ -590,8 +596,14 @@ namespace IxmeRia.Core
                 lock ((lockObject = this.Context.SyncRoot)) {
                     if (sender is ScanChannelsRequest) {
                         // The list is rebuilt before ScanFinished is raised so subscribers see the
-                        // new channels.
-                        RefreshList();
+                        // new channels; a failed rebuild is traced and the scan reported as failed.
+                        try {
+                            RefreshList();
+                        }
+                        catch (Exception x) {
+                            IxmeRia.Utils.DiagnosticUtils.TraceException(this, x);
+                            eventArgs = new RequestCompletedEventArgs(RequestCompletionStatus.Failed, null);
+                        }
                         RaiseScanFinished(eventArgs);
                     }
                 }
@@ -610,8 +622,15 @@ namespace IxmeRia.Core
                     if (sender is InputLoadConfigurationRequest)
                     {
                         // Only a load refreshes the list; a save leaves the existing channel
-                        // objects in place.
-                        RefreshList();
+                        // objects in place. A failed refresh is traced and the load reported as
+                        // failed.
+                        try {
+                            RefreshList();
+                        }
+                        catch (Exception x) {
+                            IxmeRia.Utils.DiagnosticUtils.TraceException(this, x);
+                            eventArgs = new RequestCompletedEventArgs(RequestCompletionStatus.Failed, null);
+                        }
                         RaiseChannelsLoaded(eventArgs);
                     }
                     else if (sender is InputSaveConfigurationRequest)
