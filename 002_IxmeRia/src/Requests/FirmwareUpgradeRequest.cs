@@ -82,14 +82,14 @@ namespace IxmeRia.Requests
 
       /// <summary>
       /// Decides whether to raise a progress event, allowing at most one per ProgressEventsInterval
-      /// ms unless the status changed. Tick and status are recorded on every call, including
-      /// suppressed ones.
+      /// ms unless the status changed. The status is recorded on every call; the tick only when the
+      /// event is raised.
       /// </summary>
       private bool IsEventRisingAllowed(FirmwareUpgradeProgressEventArgs eventArgs)
       {
          int previousTick = _lastProgressEventTick;
-         // The tick is updated even when the event is suppressed. Calls 60 ms apart therefore keep
-         // measuring 60 ms and are all dropped until a status change occurs.
+         // A suppressed event puts the previous tick back below, so the interval is measured
+         // from the last event raised.
          _lastProgressEventTick = Environment.TickCount;
 
          FirmwareUpgradeStatus lastStatus = _lastStatus;
@@ -115,6 +115,7 @@ namespace IxmeRia.Requests
 
          }
 
+         _lastProgressEventTick = previousTick;
          return false;
       }
    }

@@ -60,9 +60,7 @@ namespace IxmeRia.Requests
                 }
                 catch (PropertyInaccessibleException) {
                 }
-                // Arguments are passed current first, total second, while the parameters are
-                // declared total first, so the values land in swapped parameters.
-                RaiseUpdateWanAccessProgress(progressCurrent, progressTotal);
+                RaiseUpdateWanAccessProgress(progressTotal, progressCurrent);
             }
         }
 
