@@ -105,8 +105,7 @@ namespace IxmeRia.WebServices
             request.Parameters.Add( "email_address", email );
             request.Parameters.Add( "password", password );
 
-            // The response status is read but never changes the result; Login returns false only
-            // when the configuration cannot be loaded.
+            // Login returns false when the configuration cannot be loaded or the login is refused.
             request.Execute();
 
             HttpStatusCode status = request.ResponseStatus;
@@ -123,7 +122,8 @@ namespace IxmeRia.WebServices
 
                 default:
                 {
-                    break;
+                    request.Close();
+                    return false;
                 }
             }
 
@@ -411,11 +411,12 @@ namespace IxmeRia.WebServices
             {
                 // Any failure, including a null image, is caught and reported as false, which
                 // stops Execute.
-                Bitmap sourceImage = new Bitmap( image, new Size( 640, 480 ) );
-
-                string filePath = _taskContext.TempPath + _taskContext.GUID + @".jpg";
-                // An existing file of the same GUID name is overwritten.
-                sourceImage.Save( filePath, ImageFormat.Jpeg );
+                using ( Bitmap sourceImage = new Bitmap( image, new Size( 640, 480 ) ) )
+                {
+                    string filePath = _taskContext.TempPath + _taskContext.GUID + @".jpg";
+                    // An existing file of the same GUID name is overwritten.
+                    sourceImage.Save( filePath, ImageFormat.Jpeg );
+                }
             }
             catch ( Exception )
             {
@@ -694,8 +695,9 @@ namespace IxmeRia.WebServices
                 errorType = Error.ErrorID.ClippingFailed;
             }
 
-            // On a clipping or task-submission failure, status is not set back to Idle, so Execute
-            // keeps returning false afterwards.
+            // On a clipping or task-submission failure, status is set back to Idle, so a later
+            // Execute can start the next job.
+            _status.Value = (int) Status.Idle;
             Error                   error = new Error( errorType );
             OperationCompletedEventArgs completedEventArgs = OperationCompletedEventArgs.CreateEventArgsOnError( error );
             _eventSources[ (int) EventID.OperationCompleted ].Raise( this, completedEventArgs );
@@ -708,10 +710,9 @@ namespace IxmeRia.WebServices
         /// <param name="taskStatus">New task status.</param>
         private void OnTaskUpdated( int taskID, BeldaZaAccessor.TaskClientStatus taskStatus )
         {
-            // The accessor reports every task it tracks, so updates for other tasks are ignored.
-            // This relies on _taskContext not being null, which holds only after the first
-            // Execute.
-            if ( taskID != _taskContext.TaskID ) // Not our task.
+            // The accessor reports every task it tracks, so updates for other tasks are ignored,
+            // as are all updates before an Execute has built a task context.
+            if ( _taskContext == null || taskID != _taskContext.TaskID ) // Not our task.
             {
                 return;
             }
@@ -1065,7 +1066,8 @@ namespace IxmeRia.WebServices
             private void SetVideoInputAndOutputSize()
             {
                 #region
-                // The statistics read runs asynchronously, and nothing waits for it to finish.
+                // The statistics read runs on a thread-pool thread; it is waited for before the
+                // sizes are read below.
                 this.RequestStatisticsVideoFrameSize();
 
                 // Force VideoWidth/VideoHeight update in Statistics.
@@ -1126,8 +1128,13 @@ namespace IxmeRia.WebServices
             {
                 TaskDelegate dele = new TaskDelegate( this.UpdateStatistics );
                 // BeginInvoke on a delegate runs UpdateStatistics on a thread-pool thread; the
-                // callback does nothing and EndInvoke is never called.
-                dele.BeginInvoke( this.StatisticsUpdated, this );
+                // callback does nothing. Messages are pumped while it runs, then EndInvoke ends it.
+                IAsyncResult result = dele.BeginInvoke( this.StatisticsUpdated, this );
+                while ( !result.AsyncWaitHandle.WaitOne( 10 ) )
+                {
+                    Application.DoEvents();
+                }
+                dele.EndInvoke( result );
             }
             private void UpdateStatistics()
             {
