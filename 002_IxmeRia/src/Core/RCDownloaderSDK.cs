@@ -76,7 +76,7 @@ namespace IxmeRia.Core
 				m_RCDownloaderBridge = new RCDownloader.RCDownloaderBridge();
 
 				// subscribe to the RC download events
-				m_RCDownloaderBridge.RemoteDownloadFinsihed		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
+				m_RCDownloaderBridge.RemoteDownloadFinished		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
 				m_RCDownloaderBridge.RemoteDownloadProgress		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
 				
 				// Subscribe the core in this RCLoader instance
@@ -241,7 +241,7 @@ namespace IxmeRia.Core
 
 			if (m_RCDownloaderBridge != null)
 			{
-				m_RCDownloaderBridge.RemoteDownloadFinsihed		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
+				m_RCDownloaderBridge.RemoteDownloadFinished		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
 				m_RCDownloaderBridge.RemoteDownloadProgress		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
 			}
 

@@ -39,10 +39,10 @@ namespace RCDownloader
 	public unsafe partial class RCDownloaderBridge : IDisposable
 	{
 		[ComVisible(false)]
-		public delegate void DownloadEventHandler(RCDownloaderEventArgs eventArgsPtr);
+		public delegate void DownloadEventHandler(RCDownloaderEventArgs eventArgs);
 
 		[ComVisible(false)]
-		private delegate void dManagedNotify(IRCDownloadNotifier.RCStatus p0, uint p1);
+		private delegate void dManagedNotify(IRCDownloadNotifier.RCStatus status, uint nAdditionalInfo);
 
 		private DownloadEventHandler RemoteDownloadProgressEvent;
 
@@ -62,38 +62,32 @@ namespace RCDownloader
 			}
 		}
 
-		protected void raise_RemoteDownloadProgress(RCDownloaderEventArgs value0)
+		protected void raise_RemoteDownloadProgress(RCDownloaderEventArgs eventArgs)
 		{
-			DownloadEventHandler evt;
-			// Copying the field first keeps a concurrent remove from nulling it between the check
-			// and the call.
-			evt = RemoteDownloadProgressEvent;
-			if (evt != null)
-				evt(value0);
+			// The field is read once, so a concurrent remove cannot null it between the check and
+			// the call.
+			RemoteDownloadProgressEvent?.Invoke(eventArgs);
 		}
 
-		private DownloadEventHandler RemoteDownloadFinsihedEvent;
+		private DownloadEventHandler RemoteDownloadFinishedEvent;
 
-		public event DownloadEventHandler RemoteDownloadFinsihed
+		public event DownloadEventHandler RemoteDownloadFinished
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				RemoteDownloadFinsihedEvent = (DownloadEventHandler)Delegate.Combine(RemoteDownloadFinsihedEvent, value);
+				RemoteDownloadFinishedEvent = (DownloadEventHandler)Delegate.Combine(RemoteDownloadFinishedEvent, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				RemoteDownloadFinsihedEvent = (DownloadEventHandler)Delegate.Remove(RemoteDownloadFinsihedEvent, value);
+				RemoteDownloadFinishedEvent = (DownloadEventHandler)Delegate.Remove(RemoteDownloadFinishedEvent, value);
 			}
 		}
 
-		protected void raise_RemoteDownloadFinsihed(RCDownloaderEventArgs value0)
+		protected void raise_RemoteDownloadFinished(RCDownloaderEventArgs eventArgs)
 		{
-			DownloadEventHandler evt;
-			evt = RemoteDownloadFinsihedEvent;
-			if (evt != null)
-				evt(value0);
+			RemoteDownloadFinishedEvent?.Invoke(eventArgs);
 		}
 
 		private RCInitParams* m_pRCInitParams;

@@ -141,7 +141,7 @@ namespace RCDownloader
 			case IRCDownloadNotifier.RCStatus.COMPLETED:  /* fall through */
 			case IRCDownloadNotifier.RCStatus.FRAMEWORK_FAILED:
 				// Handlers always see the progress event for a terminal status before this one.
-				raise_RemoteDownloadFinsihed(callbackArgs);
+				raise_RemoteDownloadFinished(callbackArgs);
 				break;
 
 			default:
