@@ -187,9 +187,8 @@ namespace IxmeRia.Tests
         [Fact]
         public unsafe void DisposingAMarshalContextAgainFreesNothingTwice()
         {
-            string text = "TV";
             marshal_context context = new marshal_context();
-            Assert.Equal("TV", new string(context.MarshalString(ref text)));
+            Assert.Equal("TV", new string(context.MarshalString("TV")));
 
             context.Dispose();
             context.Dispose();

@@ -24,8 +24,8 @@ namespace RCDownloader
 		{
 			using (marshal_context context = new marshal_context())
 			{
-				NativeModule.AssignString(&m_pRCInitParams->strRemoteControlURL, context.MarshalString(ref strRemoteControlURL));
-				NativeModule.AssignString(&m_pRCInitParams->strLogFileLocation, context.MarshalString(ref strLogFileLocation));
+				NativeModule.AssignString(&m_pRCInitParams->strRemoteControlURL, context.MarshalString(strRemoteControlURL));
+				NativeModule.AssignString(&m_pRCInitParams->strLogFileLocation, context.MarshalString(strLogFileLocation));
 			}
 			return true;
 		}
@@ -34,11 +34,11 @@ namespace RCDownloader
 		{
 			using (marshal_context context = new marshal_context())
 			{
-				NativeModule.AssignString(&m_pRcInfo->strCurrentIRCode, context.MarshalString(ref strCurrentIRCode));
-				NativeModule.AssignString(&m_pRcInfo->strDownloadLocation, context.MarshalString(ref strDownloadLocation));
-				NativeModule.AssignString(&m_pRcInfo->strDevType, context.MarshalString(ref strDevType));
-				NativeModule.AssignString(&m_pRcInfo->strManufacturer, context.MarshalString(ref strManufacturer));
-				NativeModule.AssignString(&m_pRcInfo->strRemoteControlFolder, context.MarshalString(ref strRemoteControlFolder));
+				NativeModule.AssignString(&m_pRcInfo->strCurrentIRCode, context.MarshalString(strCurrentIRCode));
+				NativeModule.AssignString(&m_pRcInfo->strDownloadLocation, context.MarshalString(strDownloadLocation));
+				NativeModule.AssignString(&m_pRcInfo->strDevType, context.MarshalString(strDevType));
+				NativeModule.AssignString(&m_pRcInfo->strManufacturer, context.MarshalString(strManufacturer));
+				NativeModule.AssignString(&m_pRcInfo->strRemoteControlFolder, context.MarshalString(strRemoteControlFolder));
 			}
 			m_pRcInfo->bIgnoreVersion = bIgnoreVersion ? 1 : 0;
 			return true;
@@ -48,7 +48,7 @@ namespace RCDownloader
 		{
 			using (marshal_context context = new marshal_context())
 			{
-				m_pRcInfo->AddRemote(context.MarshalString(ref strCurrentRemoteName), context.MarshalString(ref strCurrentVersion));
+				m_pRcInfo->AddRemote(context.MarshalString(strCurrentRemoteName), context.MarshalString(strCurrentVersion));
 			}
 			return true;
 		}
@@ -57,9 +57,9 @@ namespace RCDownloader
 		{
 			using (marshal_context context = new marshal_context())
 			{
-				NativeModule.AssignString(&m_pRCInitParams->strProxyUserName, context.MarshalString(ref strUserName));
-				NativeModule.AssignString(&m_pRCInitParams->strProxyPassword, context.MarshalString(ref strPassword));
-				NativeModule.AssignString(&m_pRCInitParams->strProxyAddress, context.MarshalString(ref strProxyAddress));
+				NativeModule.AssignString(&m_pRCInitParams->strProxyUserName, context.MarshalString(strUserName));
+				NativeModule.AssignString(&m_pRCInitParams->strProxyPassword, context.MarshalString(strPassword));
+				NativeModule.AssignString(&m_pRCInitParams->strProxyAddress, context.MarshalString(strProxyAddress));
 			}
 			m_pRCInitParams->iProxyPort = iProxyPort;
 			m_pRCInitParams->iProxyType = iProxyType;

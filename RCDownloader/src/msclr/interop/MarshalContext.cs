@@ -13,7 +13,7 @@ namespace msclr.interop
 		}
 	}
 
-	internal partial class marshal_context : IDisposable
+	internal class marshal_context : IDisposable
 	{
 		/// <summary>
 		/// Holds every holder created while marshalling; the returned pointers stay valid only
@@ -29,10 +29,9 @@ namespace msclr.interop
 		/// The returned pointer is owned by this context; callers must not free it or use it after
 		/// Dispose.
 		/// </summary>
-		public unsafe char* MarshalString(ref string from)
+		public unsafe char* MarshalString(string from)
 		{
-			char* result = MarshalAsConverter.marshal_as(ref from, _clean_up_list);
-			return result;
+			return MarshalAsConverter.marshal_as(from, _clean_up_list);
 		}
 
 		private void CleanUp()
@@ -64,7 +63,7 @@ namespace msclr.interop
 			GC.SuppressFinalize(this);
 		}
 
-		public partial class MarshalAsConverter
+		public class MarshalAsConverter
 		{
 			public MarshalAsConverter()
 			{
@@ -74,7 +73,7 @@ namespace msclr.interop
 			/// Copies the string into unmanaged memory that the holder put on the clean-up list
 			/// frees; a null string gives a null pointer.
 			/// </summary>
-			public static unsafe char* marshal_as(ref string from, LinkedList<object> cleanUpList)
+			public static unsafe char* marshal_as(string from, LinkedList<object> cleanUpList)
 			{
 				char* result;
 				cleanUpList.AddLast(new HGlobalStringHolder(&result, from));
@@ -134,8 +133,7 @@ namespace msclr.interop
 		{
 			// Copies the string as UTF-16 into unmanaged memory and writes its address to the
 			// caller's slot.
-			IntPtr ip = Marshal.StringToHGlobalUni(fromObject);
-			_ip = ip;
+			_ip = Marshal.StringToHGlobalUni(fromObject);
 			*toObject = (char*)_ip.ToPointer();
 		}
 
