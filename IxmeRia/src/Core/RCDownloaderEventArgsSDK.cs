@@ -14,11 +14,10 @@ namespace IxmeRia.Core
     public class RCDownloaderEventArgsSDK : BaseEventArgs, IRCDownloaderEventArgsSDK
     {
         /// <summary>
-        /// The null cast picks the string overload; the event then carries no identifier of its
-        /// own.
+        /// The event then carries no identifier of its own.
         /// </summary>
         internal RCDownloaderEventArgsSDK(int iStatus, int iAdditionalInfo, object oSourceObj)
-            : this((string)null, iStatus, iAdditionalInfo, oSourceObj)
+            : this(null, iStatus, iAdditionalInfo, oSourceObj)
         { }
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace IxmeRia.Core
 		{
 			lock (Context.SyncRoot)
 			{
-				ObroTra core = InnerCore as ObroTra;
+				ObroTra core = InnerCore;
 				if (core != null)
 				{
 					_DownloadFinishedEventSDK		+= new DownloadEventHandlerSDK(core.OnEvent);
@@ -220,7 +220,7 @@ namespace IxmeRia.Core
 		{
 			lock (Context.SyncRoot)
 			{
-				ObroTra core = InnerCore as ObroTra;
+				ObroTra core = InnerCore;
 				if (core != null)
 				{
 					_DownloadFinishedEventSDK	-= new DownloadEventHandlerSDK(core.OnEvent);

@@ -172,7 +172,7 @@ namespace IxmeRia.Evolution
 					// Packs the bytes with the first as most significant. For 00-11-22-33-44-55
 					// this gives 0x001122334455.
 					return (  (  ((long)baMac[0]) << 40 ) | (  ((long)baMac[1]) << 32 ) | (  ((long)baMac[2]) << 24 ) |
-					          (  ((long)baMac[3]) << 16 ) | (  ((long)baMac[4]) <<  8 ) | ( ((long)baMac[5]) )            );
+					          (  ((long)baMac[3]) << 16 ) | (  ((long)baMac[4]) <<  8 ) | ( baMac[5] )            );
 				}
 				return -1;
 			}
@@ -417,7 +417,7 @@ namespace IxmeRia.Evolution
 		private void ForceFakeFindOnLAN()
 		{
 			SBILAsyncOperation findOnLAN = Implementation.AsyncOperations[(int)OperationID.FindOnLAN];
-			findOnLAN.Start(null, (String)null/*finderId*/, 0/*timeout*/);
+			findOnLAN.Start(null, null/*finderId*/, 0/*timeout*/);
 			((SBILCancellableAsyncOperation)findOnLAN).Cancel();
 		}
 
