@@ -322,13 +322,12 @@ namespace IxmeRia.Core
                 EnsureNotDisposed();
                 if (TuningCompleted != null)
                 {
-                    RequestCompletedEventArgs eventArgs = requestEventArgs;
                     // The same args object from the request is reused and its EventId is
                     // overwritten, so the request's listeners see the changed id too.
-                    eventArgs.EventId = ChannelEventId.TuningCompleted;
+                    requestEventArgs.EventId = ChannelEventId.TuningCompleted;
                     // The event is raised asynchronously, so subscribers run later and not on the
                     // completing thread.
-                    AsyncRaiseEvent(new AsyncEventHandler<RequestCompletedEventArgs>(TuningCompleted.Invoke), eventArgs);
+                    AsyncRaiseEvent(new AsyncEventHandler<RequestCompletedEventArgs>(TuningCompleted.Invoke), requestEventArgs);
                 }
 
             }

@@ -531,8 +531,7 @@ namespace IxmeRia.Core
         {
             get
             {
-                int channelNumber = PropertyUtils.GetPropertyValue<int>(this.SBILObject, SBILProperty.SBIL_IN_CHA_NUMBER);
-                return channelNumber;
+                return PropertyUtils.GetPropertyValue<int>(this.SBILObject, SBILProperty.SBIL_IN_CHA_NUMBER);
             }
         }
 

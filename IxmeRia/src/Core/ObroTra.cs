@@ -372,8 +372,7 @@ namespace IxmeRia.Core
                 {
                     get
                     {
-                        string sbilValue = PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_URL);
-                        return sbilValue;
+                        return PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_URL);
                     }
 
                     set
@@ -386,8 +385,7 @@ namespace IxmeRia.Core
                 {
                     get
                     {
-                        uint sbilValue = PropertyUtils.GetPropertyValue<uint>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_PORT);
-                        return sbilValue;
+                        return PropertyUtils.GetPropertyValue<uint>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_PORT);
                     }
 
                     set
@@ -400,8 +398,7 @@ namespace IxmeRia.Core
                 {
                     get
                     {
-                        string sbilValue = PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_USERID);
-                        return sbilValue;
+                        return PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_USERID);
                     }
 
                     set
@@ -414,8 +411,7 @@ namespace IxmeRia.Core
                 {
                     get
                     {
-                        string sbilValue = PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_PASSWORD);
-                        return sbilValue;
+                        return PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, SBILProperties.SBIL_PROXY_PASSWORD);
                     }
 
                     set
@@ -430,8 +426,7 @@ namespace IxmeRia.Core
                     {
                         // The configuration script uses a raw property id, so the getter and the
                         // setter must keep the same number.
-                        string s = PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, (SBILProperty)504);
-                        return s;
+                        return PropertyUtils.GetPropertyValue<string>(_owner.BridgeCore, (SBILProperty)504);
                     }
                     set
                     {
@@ -504,9 +499,7 @@ namespace IxmeRia.Core
             {
                 get
                 {
-                    string strProp = PropertyUtils.GetPropertyValue<string>(BridgeCore, SBILProperties.SBIL_PROXY_TEST_URL);
-                    return strProp;
-
+                    return PropertyUtils.GetPropertyValue<string>(BridgeCore, SBILProperties.SBIL_PROXY_TEST_URL);
                 }
             }
 
@@ -616,9 +609,7 @@ namespace IxmeRia.Core
 
         public Firmware LoadFirmware(string filename)
         {
-            FirmwareContext fwc = new FirmwareContext(new CoreObjectContext(this), filename);
-            Firmware fw = new Firmware(fwc);
-            return fw;
+            return new Firmware(new FirmwareContext(new CoreObjectContext(this), filename));
         }
 
         private void SaveSBILSettings()
@@ -645,8 +636,7 @@ namespace IxmeRia.Core
 
         private static Core CreateSBILBridgeCore(string iniFilePathName)
         {
-            Core core = new Core(iniFilePathName);
-            return core;
+            return new Core(iniFilePathName);
         }
 
         internal CoreContext Context

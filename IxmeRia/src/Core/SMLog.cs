@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using log4net;
 using log4net.Appender;
-using log4net.Repository;
 using log4net.Config;
 
 namespace IxmeRia.Core
@@ -76,12 +75,7 @@ namespace IxmeRia.Core
         private static bool ChangeLogFilePath(string NewFilePath)
         {
 
-            ILoggerRepository r;
-            r = LogManager.GetRepository();
-
-            IAppender[] appenderList = r.GetAppenders();
-
-            foreach (IAppender ap in appenderList)
+            foreach (IAppender ap in LogManager.GetRepository().GetAppenders())
             {
                 if (ap is FileAppender)
                 {

@@ -109,7 +109,6 @@ namespace IxmeRia.Evolution
 						return ixdarelInfo;
 
 					ixdarelInfo.Dispose();
-					ixdarelInfo = null;
 				}
 				return null;
 			}

@@ -11,8 +11,7 @@ namespace IxmeRia.Utils
         {
             // Index is a zero-based offset from PROP_INPUT1ID: 0 gives PROP_INPUT1ID, 2 gives the
             // id two values later. It is not range-checked.
-            SBILProperty propId = (SBILProperty)((int)SBILProperty.PROP_INPUT1ID + index);
-            return propId;
+            return (SBILProperty)((int)SBILProperty.PROP_INPUT1ID + index);
         }
 
         internal static int GetInputCount(Device device)
