@@ -58,7 +58,7 @@ namespace IxmeRia.Core
         #region Properties
         #region Internal
         /// <summary>
-        /// Throws when the context has been cleared. Check IsContextAvalable first where absence is
+        /// Throws when the context has been cleared. Check IsContextAvailable first where absence is
         /// expected.
         /// </summary>
         internal T Context
@@ -78,7 +78,7 @@ namespace IxmeRia.Core
             }
         }
 
-        internal bool IsContextAvalable
+        internal bool IsContextAvailable
         {
             get 
             {

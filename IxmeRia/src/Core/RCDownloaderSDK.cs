@@ -76,7 +76,7 @@ namespace IxmeRia.Core
 				m_RCDownloaderBridge = new RCDownloader.RCDownloaderBridge();
 
 				// subscribe to the RC download events
-				m_RCDownloaderBridge.RemoteDownloadFinished		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
+				m_RCDownloaderBridge.RemoteDownloadFinished		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinished);
 				m_RCDownloaderBridge.RemoteDownloadProgress		+= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
 				
 				// Subscribe the core in this RCLoader instance
@@ -241,7 +241,7 @@ namespace IxmeRia.Core
 
 			if (m_RCDownloaderBridge != null)
 			{
-				m_RCDownloaderBridge.RemoteDownloadFinished		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinsihed);
+				m_RCDownloaderBridge.RemoteDownloadFinished		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadFinished);
 				m_RCDownloaderBridge.RemoteDownloadProgress		-= new RCDownloader.RCDownloaderBridge.DownloadEventHandler(OnRemoteDownloadProgress);
 			}
 
@@ -256,7 +256,7 @@ namespace IxmeRia.Core
 		/// Raises to whoever is subscribed, if anyone; the event carries the bridge's source object
 		/// as sender, not this instance.
 		/// </summary>
-		private void OnRemoteDownloadFinsihed(RCDownloader.RCDownloaderEventArgs evtArgs)
+		private void OnRemoteDownloadFinished(RCDownloader.RCDownloaderEventArgs evtArgs)
 		{
 			RCDownloaderEventArgsSDK eventArgsSDK = new RCDownloaderEventArgsSDK(IxdarelEventId.RemoteDownloadFinsihed,
 				evtArgs.Status, evtArgs.AdditionalInfo, evtArgs.SourceObj);

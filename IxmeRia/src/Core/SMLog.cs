@@ -17,7 +17,7 @@ namespace IxmeRia.Core
         private static ILog log;
 
         /// <summary>
-        /// This function is the entry point for the SDK Logging. Each instnce that calls
+        /// This function is the entry point for the SDK Logging. Each instance that calls
         ///  SMLog must have a lock() statement before calling this function. 
         /// </summary>
         public static ILog GetLogger(Type name)
@@ -39,7 +39,7 @@ namespace IxmeRia.Core
 
 
         /// <summary>
-        /// This function is the entry point for the SDK Logging. Each instnce that calls
+        /// This function is the entry point for the SDK Logging. Each instance that calls
         ///  SMLog must have a lock() statement before calling this function. 
         /// </summary>
         public static ILog InitLogger(Type name, string path)

@@ -30,7 +30,7 @@ namespace IxmeRia.Core
 
         /// <summary>
         /// Tuner Scan type. 
-        /// When HalUsbPowerState(0x4) occurs, LorraRia2 is back from suspend mode and we may have to rescan to addvertised scan type.(1=Basic, 2=MSO, 3=VSR)
+        /// When HalUsbPowerState(0x4) occurs, LorraRia2 is back from suspend mode and we may have to rescan to advertised scan type.(1=Basic, 2=MSO, 3=VSR)
         /// When HalBrcmUsbEvent(0x6) occurs, B0 HW is USB connected, we may try to disconnect LNB tuning, and scan ASAP     
         /// </summary>
         public int ScanType

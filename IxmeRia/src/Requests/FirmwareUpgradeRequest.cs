@@ -74,7 +74,7 @@ namespace IxmeRia.Requests
             return;
          }
          FirmwareUpgradeProgressEventArgs args = new FirmwareUpgradeProgressEventArgs(this);
-         if (IsEventRisingAllowed(args))
+         if (IsEventRaisingAllowed(args))
          {
             RaiseRequestProgress(this, args);
          }
@@ -85,7 +85,7 @@ namespace IxmeRia.Requests
       /// ms unless the status changed. The status is recorded on every call; the tick only when the
       /// event is raised.
       /// </summary>
-      private bool IsEventRisingAllowed(FirmwareUpgradeProgressEventArgs eventArgs)
+      private bool IsEventRaisingAllowed(FirmwareUpgradeProgressEventArgs eventArgs)
       {
          int previousTick = _lastProgressEventTick;
          // A suppressed event puts the previous tick back below, so the interval is measured

@@ -163,7 +163,7 @@ namespace IxmeRia.WebServices
 	internal struct WIOConfiguration
 	{
 		public ProxyParams	   m_proxy_params;
-		public WIOWebServiceParams	m_webservivce_params;
+		public WIOWebServiceParams	m_webservice_params;
 		public VOCRConfig	   m_vocr_params;
 		public WIOInput		   m_wio_input;
 	}
