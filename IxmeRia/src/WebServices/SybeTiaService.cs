@@ -100,8 +100,8 @@ namespace IxmeRia.WebServices
             // Login.
             RestRequest request = new RestRequest( slingLoginURL, RestRequestMethod.POST );
 
-            request.Parameters.Add( "context", "SAC" );
-            request.Parameters.Add( "policy_code", "SAS" );
+            request.Parameters.Add( "context", IdentityServiceContext.SAC );
+            request.Parameters.Add( "policy_code", IdentityServicePolicyCode.SingleActiveSession );
             request.Parameters.Add( "email_address", email );
             request.Parameters.Add( "password", password );
 
@@ -137,8 +137,8 @@ namespace IxmeRia.WebServices
             // Gain a ticket from the server.
             request = new RestRequest( url, RestRequestMethod.POST );
 
-            request.Parameters.Add( "context", "SAC" );
-            request.Parameters.Add( "policy_code", "SAS" );
+            request.Parameters.Add( "context", IdentityServiceContext.SAC );
+            request.Parameters.Add( "policy_code", IdentityServicePolicyCode.SingleActiveSession );
 
             request.Execute();
 
