@@ -554,7 +554,7 @@ namespace IxmeRia.WebServices
             /// <param name="totalToGo">Total amount of work.</param>
             /// <param name="currentProgress">Amount of work done.</param>
             internal OperationInProgressEventArgs( Status status, int totalToGo, int currentProgress )
-                : this( status, ( currentProgress * 100 ) / totalToGo )
+                : this( status, ( currentProgress * PercentageTotal ) / totalToGo )
             {
                 return;
             }
@@ -816,11 +816,9 @@ namespace IxmeRia.WebServices
                 PortalConfiguration.UploadClipURL.ToString(),
                 _taskContext.GUID );
 
-            // Complete CNSTask's XML string.
-            string taskParameters = string.Format( "<?xml version=\"1.0\" ?><TaskParameters type=\"CNSTask\">{0}{1}</TaskParameters>", encoding, upload );
-
-            // The Encoding and Upload sections are joined into one CNSTask document.
-            return taskParameters;
+            // Complete CNSTask's XML string: the Encoding and Upload sections are joined into one
+            // CNSTask document.
+            return string.Format( "<?xml version=\"1.0\" ?><TaskParameters type=\"CNSTask\">{0}{1}</TaskParameters>", encoding, upload );
         }
         /// <summary>
         /// Raise OperationInProgress event.
