@@ -41,7 +41,7 @@ namespace IxmeRia.Requests
 
             // The finder identifier is passed as a string through a BinaryId<byte> conversion; the
             // timeout goes through unchanged.
-            Request ar = SBILObject.@ResolveSRS((string)(BinaryId<byte>)IxdarelFinderId, SRSResolveTimeout);
+            Request ar = SBILObject.ResolveSRS((string)(BinaryId<byte>)IxdarelFinderId, SRSResolveTimeout);
 
             SBILAsyncRequest = ar;
 

@@ -33,7 +33,7 @@ namespace IxmeRia.Requests
             if (!success)
                 return false;
 
-            Request ar = SBILObject.@Start(Flags, Device);
+            Request ar = SBILObject.Start(Flags, Device);
 
             SBILAsyncRequest = ar;
 
