@@ -14,7 +14,7 @@ namespace IxmeRia.Core
     public class RCDownloaderEventArgsSDK : BaseEventArgs, IRCDownloaderEventArgsSDK
     {
         /// <summary>
-        /// The event then carries no identifier of its own.
+        /// Args for an event that carries no identifier of its own.
         /// </summary>
         internal RCDownloaderEventArgsSDK(int iStatus, int iAdditionalInfo, object oSourceObj)
             : this(null, iStatus, iAdditionalInfo, oSourceObj)
